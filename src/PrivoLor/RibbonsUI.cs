@@ -151,7 +151,7 @@ namespace PrivoLor
             bool result = false;
 
             // Only show View in SelleNo button with TB products
-            if (TBOutlookAddin.ActiveProduct == TBOutlookAddin.ActiveProductType.SelleNo)
+            if (TBOutlookAddin.ActiveProduct == TBOutlookAddin.Product.SelleNo)
             {
                 // The button also needs a booking number in the subject.
                 MailItem mailItem = Globals.TBOutlookAddin.GetMailItemFromControl(control);

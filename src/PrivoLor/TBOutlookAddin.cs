@@ -202,6 +202,18 @@ namespace PrivoLor
             AddSelleNoOptionsMenuItem();
         }
 
+        private void AddSelleNoOptionsMenuItem()
+        {
+            // The button is temporary, so Outlook drops it when it closes.
+            Office.CommandBarPopup toolsMenu = (Office.CommandBarPopup)Application.ActiveExplorer().CommandBars.ActiveMenuBar.FindControl(
+                Office.MsoControlType.msoControlPopup, ToolsMenuId, missing, missing, missing);
+            cbSelleNoOptionsMenuButton = (Office.CommandBarButton)toolsMenu.Controls.Add(
+                Office.MsoControlType.msoControlButton, missing, missing, missing, true);
+            cbSelleNoOptionsMenuButton.Caption = BrandName + " Options";
+            cbSelleNoOptionsMenuButton.Tag = cbSelleNoOptionsMenuButtonTag;
+            cbSelleNoOptionsMenuButton.Click += new Office._CommandBarButtonEvents_ClickEventHandler(cbSelleNoOptionsMenuItem_Click);
+        }
+
         private static void RemoveMenuItem(Office.CommandBar commandBar, Office.MsoControlType controlType, object id, object tag, object visible, object recursive)
         {
             bool VersionCompleted = false;
@@ -254,6 +266,30 @@ namespace PrivoLor
             }
         }
 
+        /// <summary>
+        /// Hooks the mail list's context menu.
+        /// </summary>
+        private void CustomizeExsitingEmailsMenu()
+        {
+            Application.ItemContextMenuDisplay += new Outlook.ApplicationEvents_11_ItemContextMenuDisplayEventHandler(AddSelleNoItemsToExistingEmailMenu);
+        }
+
+        private void AddSelleNoAddEmailMenuItem(Office.CommandBar existingEmailCommandBar)
+        {
+            cbAddEmailMenuButton = (Office.CommandBarButton)existingEmailCommandBar.Controls.Add(
+                Office.MsoControlType.msoControlButton, missing, missing, missing, true);
+            cbAddEmailMenuButton.Caption = "Add to booking";
+            cbAddEmailMenuButton.Click += new Office._CommandBarButtonEvents_ClickEventHandler(addEmailButton_Click);
+        }
+
+        private void AddViewInSelleNoMenuItem(Office.CommandBar existingEmailCommandBar)
+        {
+            cbViewInSelleNoMenuButton = (Office.CommandBarButton)existingEmailCommandBar.Controls.Add(
+                Office.MsoControlType.msoControlButton, missing, missing, missing, true);
+            cbViewInSelleNoMenuButton.Caption = string.Format("View in {0}", BrandName);
+            cbViewInSelleNoMenuButton.Click += new Office._CommandBarButtonEvents_ClickEventHandler(viewInSelleNoButton_Click);
+        }
+
         private void addEmailButton_Click(Office.CommandBarButton cbButton, ref bool cancelDefault)
         {
             AddToBooking(cbButton, this);
@@ -282,6 +318,13 @@ namespace PrivoLor
             }
         }
 
+        internal void ViewInSelleNoButton_Click(Office.IRibbonControl control)
+        {
+            mailItem = GetMailItemFromControl(control);
+            bool cancelDefault = false;
+            viewInSelleNoButton_Click(null, ref cancelDefault);
+        }
+
         /// <summary>
         /// Gets encrypted url to deep link to paxfile screen
         /// </summary>
@@ -302,6 +345,19 @@ namespace PrivoLor
             string encryptedUri = SitePathTrimmed + "/ui_net/Booking/PaxFile/PaxFileView.aspx?" + URIexternalParams;
 
             return encryptedUri;
+        }
+
+        internal void AddToBooking(Office.IRibbonControl control)
+        {
+            AddToBooking(control, control.Context);
+        }
+
+        /// <summary>
+        /// True when the call came from the Send &amp; add button of a new, unsent mail's ribbon.
+        /// </summary>
+        private static bool IsNewMsgRibbon(object sender)
+        {
+            return sender is Office.IRibbonControl && ((Office.IRibbonControl)sender).Id == "SendAndAddButton";
         }
 
         /// <summary>
@@ -341,7 +397,7 @@ namespace PrivoLor
                     mailItem.Subject = originalEmailSubject;
                     // When called from a new message's ribbon, the mail has not been sent yet, so
                     // the user may still send it without filing it.
-                    if (sender is NewMsgRibbon)
+                    if (IsNewMsgRibbon(sender))
                     {
                         DialogResult sendResult = MessageBox.Show(ex.Message + "\nWould you like to send the mail anyway?",
                              BrandName,
@@ -413,7 +469,7 @@ namespace PrivoLor
 
             // A new message is sent once it has been filed. An existing one is closed and saved so
             // the changed subject persists.
-            if (sender is NewMsgRibbon)
+            if (IsNewMsgRibbon(sender))
             {
                 mailItem.Send();
             }
@@ -531,6 +587,33 @@ namespace PrivoLor
             }
         }
         
+        /// <summary>
+        /// Gets the mail of the control's inspector, else null.
+        /// </summary>
+        internal Outlook.MailItem GetMailItemFromControl(Office.IRibbonControl control)
+        {
+            Outlook.Inspector inspector = control.Context as Outlook.Inspector;
+            return inspector == null ? null : inspector.CurrentItem as Outlook.MailItem;
+        }
+
+        internal bool AreConfigurationDetailsSaved()
+        {
+            try
+            {
+                CheckStoredConfigOptions();
+                return true;
+            }
+            catch (OutlookAddInException)
+            {
+                return false;
+            }
+        }
+
+        protected override Office.IRibbonExtensibility CreateRibbonExtensibilityObject()
+        {
+            return new RibbonsUI();
+        }
+
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
         }

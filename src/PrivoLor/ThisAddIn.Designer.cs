@@ -196,20 +196,6 @@ namespace PrivoLor
             }
         }
         
-        private static ThisRibbonCollection _ThisRibbonCollection;
-        
-        internal static ThisRibbonCollection Ribbons
-        {
-            get
-            {
-                if ((_ThisRibbonCollection == null))
-                {
-                    _ThisRibbonCollection = new ThisRibbonCollection();
-               }
-                return _ThisRibbonCollection;
-            }
-        }
-        
         private static ThisFormRegionCollection _ThisFormRegionCollection;
 
         internal static ThisFormRegionCollection FormRegions

@@ -1,4 +1,5 @@
 using System.ServiceModel;
+using ALLATRO.OutlookAddin.WcfServices;
 
 namespace ALLATRO.SelleNoUI
 {

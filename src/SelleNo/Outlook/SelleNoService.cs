@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using ALLATRO.SelleNoUI;
+using ALLATRO.OutlookAddin.WcfServices;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
 using PrivoLor.Utils;

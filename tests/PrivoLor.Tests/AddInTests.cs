@@ -25,8 +25,7 @@ namespace PrivoLor.Tests
             Host.Init();
             Assert.Equal(new[] { "ConfigurationOptionsForm" }, Host.StartupDialogs);
             Assert.False(Properties.Settings.Default.UpgradeRequired);
-            Assert.Equal("/tmp/g4wdata\\mails", Properties.Settings.Default.SitePath);
-            Assert.Equal("/tmp/g4w", Properties.Settings.Default.G4wDllPath);
+            Assert.Equal(new[] { "/tmp/g4wdata\\mails", "/tmp/g4w" }, Host.PathsAfterStartup);
             Office.CommandBarButton options = Host.Tools.Controls.OfType<Office.CommandBarButton>().Single();
             Assert.Equal("SelleNo Options", options.Caption);
         }

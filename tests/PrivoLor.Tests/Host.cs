@@ -20,9 +20,12 @@ namespace PrivoLor.Tests
         public static readonly TBOutlookAddin AddIn = new TBOutlookAddin();
         public static readonly List<string> StartupDialogs = new List<string>();
         public static Office.CommandBarPopup Tools;
+        public static string[] PathsAfterStartup;
 
         static Host()
         {
+            // As the host does: Mono's web requests deadlock on a WinForms context that waits for them.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Tools = (Office.CommandBarPopup)App.Explorer.CommandBars.ActiveMenuBar.Controls.Add(Office.MsoControlType.msoControlPopup, 30007, null, null, false);
             Office.CommandBarControl stale = Tools.Controls.Add(Office.MsoControlType.msoControlButton, null, null, null, false);
             stale.Tag = "SelleNoOptionsMenuItem";
@@ -36,6 +39,7 @@ namespace PrivoLor.Tests
             Properties.Settings.Default.Save();
             Answer(f => { StartupDialogs.Add(f.Name); Click(f, "cancelButton"); });
             AddIn.Load(App);
+            PathsAfterStartup = new[] { Properties.Settings.Default.SitePath, Properties.Settings.Default.G4wDllPath };
         }
 
         public static void Init() { }
@@ -69,15 +73,6 @@ namespace PrivoLor.Tests
                 if (queue.Count == 0) { timer.Stop(); timer.Dispose(); }
             };
             timer.Start();
-        }
-
-        /// <summary>
-        /// The text of a message box.
-        /// </summary>
-        public static string MessageText(Form box)
-        {
-            var field = box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            return field == null ? null : (string)field.GetValue(box);
         }
 
         public static string Text(Form form, string name)

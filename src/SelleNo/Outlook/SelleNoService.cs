@@ -153,8 +153,10 @@ namespace SelleNo.Outlook
                 Uri endPointUri = new Uri(siteUrl + "/UI_NET/OutlookWcfService.svc");
                 EndpointAddress endpointAddress = new EndpointAddress(endPointUri);
 
-                IOutlookWcfService outlookWcfClient =
-                    ChannelFactory<IOutlookWcfService>.CreateChannel(binding, endpointAddress);
+                // Every request carries the add-in's User-Agent header.
+                ChannelFactory<IOutlookWcfService> channelFactory = new ChannelFactory<IOutlookWcfService>(binding, endpointAddress);
+                channelFactory.Endpoint.Behaviors.Add(new PrivoLor.AddUserAgentBehavior { inspector = new PrivoLor.AddUserAgentInspector(PrivoLor.TBOutlookAddin.TBAddInVersion) });
+                IOutlookWcfService outlookWcfClient = channelFactory.CreateChannel();
 
                 return outlookWcfClient;
             }

@@ -406,6 +406,7 @@ namespace PrivoLor
 
                         if (sendResult == DialogResult.Yes)
                         {
+                            ResolveRecipients(mailItem.Recipients);
                             mailItem.Send();
                         }
                     }
@@ -471,6 +472,7 @@ namespace PrivoLor
             // the changed subject persists.
             if (IsNewMsgRibbon(sender))
             {
+                ResolveRecipients(mailItem.Recipients);
                 mailItem.Send();
             }
             else

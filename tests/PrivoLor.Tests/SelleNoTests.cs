@@ -170,12 +170,14 @@ namespace PrivoLor.Tests
         {
             BookingSite.Service().Dispose();
             Outlook.MailItem draft = NewMail("Offer", false);
-            AnswerBookingNumber("77", "OK");
+            draft.To = "carl";
+            Host.Answer(f => { Host.Type(f, "bookingNumberTextBox", "77"); Host.Click(f, "okButton"); },
+                names => { Host.Type(names, "address", "carl@example.com"); Host.Click(names, "OK"); }, box => Host.Click(box, "OK"));
             RibbonsUI ribbon = (RibbonsUI)Host.AddIn.RequestRibbon();
             ribbon.SendAndAddButton_Click(new RibbonControl { Id = "SendAndAddButton", Context = new Outlook.Inspector(draft) });
             Assert.True(draft.Sent);
             Assert.True(File.Exists(Path.Combine(BookingSite.DataDir, "77", "Offer [Booking# 77].msg")));
-            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(draft.FileName), "..", "Sent", "mail.txt")));
+            Assert.StartsWith("To: carl@example.com\n", File.ReadAllText(Path.Combine(Path.GetDirectoryName(draft.FileName), "..", "Sent", "mail.txt")));
         }
 
         [Fact]

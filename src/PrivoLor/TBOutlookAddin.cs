@@ -422,6 +422,7 @@ namespace PrivoLor
                 }
                 catch (Exception ex)
                 {
+                    mailItem.Subject = originalEmailSubject;
                     MessageBox.Show(ex.Message,
                         BrandName,
                         MessageBoxButtons.OK,

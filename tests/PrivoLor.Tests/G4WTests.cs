@@ -69,6 +69,15 @@ namespace PrivoLor.Tests
             bar.Controls.OfType<Office.CommandBarButton>().Single().Execute();
             Assert.Equal("Quote [Booking# 1234]", mail.Subject);
             Assert.StartsWith("1234 " + Path.Combine(folder, "1234", "Quote [Booking# 1234] "), File.ReadAllText(Path.Combine(LibraryDir, "mails.txt")));
+
+            // Site/Path names a file, so no booking folder can be made there and filing fails.
+            Host.Configure("anna", "secret", Directory.GetFiles(Path.Combine(folder, "1234")).Single());
+            mail = Mail("Offer");
+            bar = new Office.CommandBar("Context Menu");
+            Host.App.OnItemContextMenuDisplay(bar, new Outlook.Selection(mail));
+            Host.Answer(f => { Host.Type(f, "bookingNumberTextBox", "1234"); Host.Click(f, "okButton"); }, box => Host.Click(box, "OK"));
+            bar.Controls.OfType<Office.CommandBarButton>().Single().Execute();
+            Assert.Equal("Offer", mail.Subject);
         }
     }
 }

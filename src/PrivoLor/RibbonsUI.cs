@@ -71,7 +71,7 @@ namespace PrivoLor
         public System.Drawing.Bitmap GetLargeMenuIcon(IRibbonControl control)
         {
             // Return SelleNo logo.
-            return new System.Drawing.Bitmap(Properties.Resources.TB_Send);
+            return Properties.Resources.TB_Send;
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace PrivoLor
         public System.Drawing.Bitmap GetSmallArrowIcon(IRibbonControl control)
         {
             // Return SelleNo logo.
-            return new System.Drawing.Bitmap(Properties.Resources.TB_Send);
+            return Properties.Resources.TB_Send;
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace PrivoLor
         public System.Drawing.Bitmap GetSmallEnvelopeIcon(IRibbonControl control)
         {
             // Return SelleNo logo.
-            return new System.Drawing.Bitmap(Properties.Resources.TB_Send);
+            return Properties.Resources.TB_Send;
         }
 
         public bool GetEmailGroupVisible(IRibbonControl control)

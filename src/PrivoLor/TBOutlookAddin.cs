@@ -496,9 +496,10 @@ namespace PrivoLor
 
             if (currentBookingNumber != string.Empty)
             {
-                // Replace changes every occurrence of the old digits in the subject, not only the
-                // one inside the tag.
-                mailItem.Subject = mailItem.Subject.Replace(currentBookingNumber, newBookingNumber);
+                // Only the number inside the first booking tag, the one GetBookingNumberFromSubject
+                // read, is replaced; the same digits elsewhere in the subject stay.
+                Regex r = new Regex(@"(?<=Booking# )" + currentBookingNumber + @"(?!\d)", RegexOptions.IgnoreCase);
+                mailItem.Subject = r.Replace(mailItem.Subject, newBookingNumber, 1);
             }
             else
             {
@@ -632,12 +633,12 @@ namespace PrivoLor
             try
             {
                 // The key is opened read-only and is always closed in finally. A missing subkey
-                // yields an empty string.
+                // or value yields an empty string.
                 key = regKey.OpenSubKey(subKeyName, false);
 
                 if (key != null)
                 {
-                    value = key.GetValue(valueName).ToString();
+                    value = key.GetValue(valueName, string.Empty).ToString();
                 }
             }
             finally

@@ -28,9 +28,11 @@ namespace PrivoLor.Utils
         {
             // Adding the icon to an ImageList turns it into a bitmap that the picture conversion
             // accepts.
-            ImageList imageList = new ImageList();
-            imageList.Images.Add(icon);
-            return Convert(imageList.Images[0]);
+            using (ImageList imageList = new ImageList())
+            {
+                imageList.Images.Add(icon);
+                return Convert(imageList.Images[0]);
+            }
         }
         public static IPictureDisp GetImage(Bitmap resourceImage)
         {
@@ -44,8 +46,8 @@ namespace PrivoLor.Utils
                 // A PNG round trip through memory produces a new Image that keeps the source's
                 // transparency.
                 resourceImage.Save(outStream, ImageFormat.Png);
-                Image tempImage = Image.FromStream(outStream);
-                image = Convert(tempImage);
+                using (Image tempImage = Image.FromStream(outStream))
+                    image = Convert(tempImage);
             }
             catch (Exception e)
             {

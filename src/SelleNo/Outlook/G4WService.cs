@@ -100,7 +100,7 @@ namespace SelleNo.Outlook
                 int maxAllowedSubjectLength = 200 - paxfileDir.FullName.Length - timestampToAppend.Length - 2;
                 string origSubject = ((MailItem) mailItem).Subject;
                 string subjectToUse = origSubject.Length > maxAllowedSubjectLength
-                                          ? origSubject.Substring(0, maxAllowedSubjectLength)
+                                          ? origSubject.Substring(0, Math.Max(0, maxAllowedSubjectLength))
                                           : origSubject;
                 //get rid of invalid subject names
                 string subjectToUseFiltered = System.Text.RegularExpressions.Regex.Replace(subjectToUse, @"[\\/?:*><|]", string.Empty).Replace("\"", string.Empty);

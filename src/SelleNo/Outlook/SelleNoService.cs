@@ -172,11 +172,14 @@ namespace SelleNo.Outlook
         }
 
         /// <summary>
-        /// Closing the channel can itself throw if the channel is faulted.
+        /// A faulted channel is aborted, as closing it would throw.
         /// </summary>
         public void Dispose()
         {
-            ((IClientChannel)outlookWcfClient).Close();
+            if (((IClientChannel)outlookWcfClient).State == CommunicationState.Faulted)
+                ((IClientChannel)outlookWcfClient).Abort();
+            else
+                ((IClientChannel)outlookWcfClient).Close();
         }
     }
 }

@@ -568,7 +568,7 @@ namespace PrivoLor
                     throw new OutlookAddInException(TBOutlookAddInErrors.WrongConnectionDetailsForOutlook2010, true);
                 else
                     //Other Versions
-                    throw new OutlookAddInException("PrivoLor requires Outlook 2007 or higher version.", false);
+                    throw new OutlookAddInException(TBOutlookAddInErrors.UnsupportedOutlookVersion, false);
             }
         }
 
@@ -587,7 +587,7 @@ namespace PrivoLor
             if (!valid)
             {   // Throw exception if wrong in configuration
                 // A rejected login throws, so callers stop before any service work.
-                throw new OutlookAddInException("Wrong user name / password", true);
+                throw new OutlookAddInException(TBOutlookAddInErrors.WrongUsrPwd, true);
             }
         }
         

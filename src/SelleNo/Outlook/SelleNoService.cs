@@ -138,7 +138,7 @@ namespace SelleNo.Outlook
                 // In streamed mode this caps only the buffered headers, 64 KB, while the received
                 // message limit stays at int.MaxValue.
                 binding.MaxBufferSize = 0x10000;
-                binding.MaxReceivedMessageSize = 0x7fffffff;
+                binding.MaxReceivedMessageSize = int.MaxValue;
                 binding.ReaderQuotas.MaxStringContentLength = 8192;
                 // 20971520 bytes is 20 MB, the largest byte array the reader accepts.
                 binding.ReaderQuotas.MaxArrayLength = 20971520;

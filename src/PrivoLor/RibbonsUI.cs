@@ -141,9 +141,7 @@ namespace PrivoLor
         public bool GetEnabledForButtons(IRibbonControl control)
         {
             // Every button stays disabled until the configuration details have been saved.
-            bool result = Globals.TBOutlookAddin.AreConfigurationDetailsSaved();           
-
-            return result;
+            return Globals.TBOutlookAddin.AreConfigurationDetailsSaved();
         }
 
         public bool GetViewInSelleNoVisible(IRibbonControl control)

@@ -223,7 +223,7 @@ namespace PrivoLor
             while (VersionCompleted == false)
             {
 
-                var cbRemoveControl = ((Office.CommandBarButton)commandBar.FindControl(controlType, id, tag, visible, recursive));
+                var cbRemoveControl = commandBar.FindControl(controlType, id, tag, visible, recursive);
                 if (cbRemoveControl != null)
                 {
                     cbRemoveControl.Delete(true);
@@ -237,8 +237,7 @@ namespace PrivoLor
 
         private void cbSelleNoOptionsMenuItem_Click(Office.CommandBarButton ctrl, ref bool canceldefault)
         {
-            ConfigurationOptionsForm cfgForm = new ConfigurationOptionsForm();
-            DialogResult r = cfgForm.ShowDialog();
+            new ConfigurationOptionsForm().ShowDialog();
         }
 
         /// <summary>
@@ -342,9 +341,7 @@ namespace PrivoLor
                 URIexternalParams = serviceChannel.GetPaxfilePageUrlParams(userName, password, origBookingNumber);
             }
             string SitePathTrimmed = Properties.Settings.Default.SitePath.TrimEnd(new char[] { '/' });
-            string encryptedUri = SitePathTrimmed + "/ui_net/Booking/PaxFile/PaxFileView.aspx?" + URIexternalParams;
-
-            return encryptedUri;
+            return SitePathTrimmed + "/ui_net/Booking/PaxFile/PaxFileView.aspx?" + URIexternalParams;
         }
 
         internal void AddToBooking(Office.IRibbonControl control)
@@ -412,7 +409,7 @@ namespace PrivoLor
                     }
                     else
                     {
-                        DialogResult showExceptionResult = MessageBox.Show(ex.Message,
+                        MessageBox.Show(ex.Message,
                             BrandName,
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Exclamation);

@@ -98,7 +98,7 @@ namespace SelleNo.Outlook
                 string timestampToAppend = currentDateTime.ToString("dd-MM-yyyy HH-mm-ss") + ".msg";
                 //200 is the max length in G4W
                 int maxAllowedSubjectLength = 200 - paxfileDir.FullName.Length - timestampToAppend.Length - 2;
-                string origSubject = ((MailItem) mailItem).Subject;
+                string origSubject = mailItem.Subject;
                 string subjectToUse = origSubject.Length > maxAllowedSubjectLength
                                           ? origSubject.Substring(0, Math.Max(0, maxAllowedSubjectLength))
                                           : origSubject;
@@ -106,7 +106,7 @@ namespace SelleNo.Outlook
                 string subjectToUseFiltered = System.Text.RegularExpressions.Regex.Replace(subjectToUse, @"[\\/?:*><|]", string.Empty).Replace("\"", string.Empty);
                 mailFile = new FileInfo(Path.Combine(paxfileDir.FullName, subjectToUseFiltered + " " + timestampToAppend));
 
-                ((MailItem)mailItem).SaveAs(mailFile.FullName, OlSaveAsType.olMSGUnicode);
+                mailItem.SaveAs(mailFile.FullName, OlSaveAsType.olMSGUnicode);
 
                 StringBuilder errorMsg = new StringBuilder(ErrorBuffSize);
 

@@ -156,9 +156,7 @@ namespace SelleNo.Outlook
                 // Every request carries the add-in's User-Agent header.
                 ChannelFactory<IOutlookWcfService> channelFactory = new ChannelFactory<IOutlookWcfService>(binding, endpointAddress);
                 channelFactory.Endpoint.Behaviors.Add(new PrivoLor.AddUserAgentBehavior { inspector = new PrivoLor.AddUserAgentInspector(PrivoLor.TBOutlookAddin.TBAddInVersion) });
-                IOutlookWcfService outlookWcfClient = channelFactory.CreateChannel();
-
-                return outlookWcfClient;
+                return channelFactory.CreateChannel();
             }
             catch (Exception e)
             {

@@ -158,7 +158,7 @@ namespace PrivoLor
                 {
                     CustomizeToolsMenuBar();
                     // Add To Booking link
-                    CustomizeExsitingEmailsMenu();
+                    CustomizeExistingEmailsMenu();
                 }
 
             }
@@ -216,11 +216,11 @@ namespace PrivoLor
 
         private static void RemoveMenuItem(Office.CommandBar commandBar, Office.MsoControlType controlType, object id, object tag, object visible, object recursive)
         {
-            bool VersionCompleted = false;
+            bool allCopiesRemoved = false;
             // FindControl returns only the first match, so the search is repeated until nothing is
             // found. This removes every copy of the button left by earlier sessions before a
             // single new one is added.
-            while (VersionCompleted == false)
+            while (allCopiesRemoved == false)
             {
 
                 var cbRemoveControl = commandBar.FindControl(controlType, id, tag, visible, recursive);
@@ -230,7 +230,7 @@ namespace PrivoLor
                 }
                 else
                 {
-                    VersionCompleted = true;
+                    allCopiesRemoved = true;
                 }
             }
         }
@@ -268,7 +268,7 @@ namespace PrivoLor
         /// <summary>
         /// Hooks the mail list's context menu.
         /// </summary>
-        private void CustomizeExsitingEmailsMenu()
+        private void CustomizeExistingEmailsMenu()
         {
             Application.ItemContextMenuDisplay += new Outlook.ApplicationEvents_11_ItemContextMenuDisplayEventHandler(AddSelleNoItemsToExistingEmailMenu);
         }

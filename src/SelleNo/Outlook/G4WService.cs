@@ -57,17 +57,17 @@ namespace SelleNo.Outlook
         {
             // Credentials are checked first; if they fail, the existence check is skipped and
             // false is returned.
-            bool isPaxFileExitsResult = VerifySettingsSvc(username, password);
+            bool isPaxFileExistsResult = VerifySettingsSvc(username, password);
 
             StringBuilder errorMsg;
 
-            if (isPaxFileExitsResult)
+            if (isPaxFileExistsResult)
             {
                 errorMsg = new StringBuilder(ErrorBuffSize);
 
                 try
                 {
-                    isPaxFileExitsResult = G4WOutlookAddInDllInterface.IsPaxFileExists(username, password, paxfileNumber, errorMsg);
+                    isPaxFileExistsResult = G4WOutlookAddInDllInterface.IsPaxFileExists(username, password, paxfileNumber, errorMsg);
                 }
                 catch (DllNotFoundException ex)
                 {
@@ -75,10 +75,10 @@ namespace SelleNo.Outlook
                 }
                 
 
-                if (!isPaxFileExitsResult && !String.IsNullOrEmpty(errorMsg.ToString()))
+                if (!isPaxFileExistsResult && !String.IsNullOrEmpty(errorMsg.ToString()))
                     throw new OutlookAddInException(errorMsg.ToString(), true);
             }
-            return isPaxFileExitsResult;
+            return isPaxFileExistsResult;
         }
 
         public void AddMessageFileToPaxfileSvc(string username, string password, string path, int paxfileNumber, MailItem mailItem)

@@ -66,11 +66,11 @@ namespace SelleNo.Outlook
             // The message is saved to a fixed temp name, so two uploads running at once would
             // overwrite each other's file.
             var appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var logDir = new DirectoryInfo(Path.Combine(appDataPath, "Zalvevio\\OutlookAddin"));
-            if (!logDir.Exists)
-                Directory.CreateDirectory(logDir.FullName);
+            var tempMsgDir = new DirectoryInfo(Path.Combine(appDataPath, "Zalvevio\\OutlookAddin"));
+            if (!tempMsgDir.Exists)
+                Directory.CreateDirectory(tempMsgDir.FullName);
 
-            var tempMsgFile = new FileInfo(Path.Combine(logDir.FullName, "sentEmail.temp.msg"));
+            var tempMsgFile = new FileInfo(Path.Combine(tempMsgDir.FullName, "sentEmail.temp.msg"));
             // The item must be written to disk first because only the compressed file is streamed
             // to the service.
             mailItem.SaveAs(tempMsgFile.FullName, OlSaveAsType.olMSGUnicode);
